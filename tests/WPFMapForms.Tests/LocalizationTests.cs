@@ -38,5 +38,12 @@ namespace WPFMapForms.Tests
                 }
             }
         }
+
+        [Fact]
+        public void LocalizedResourceValueGivesTheStoredTextOrEmpty()
+        {
+            Assert.Equal("WARNING", Localization.GetLocalizedResourceValue("MSG WARNING"));
+            Assert.Equal("", Localization.GetLocalizedResourceValue("MSG NOT STORED"));
+        }
     }
 }
