@@ -461,9 +461,9 @@ namespace WPFMapForms
             try
             {
                 //Load default mapping of configuration 
-                DllFuncs._ic_ld_10("map", "Mapped Models (Source-ICARUS)", Model, sbEqTags, "");
+                DllFuncs._ic_ld_10(m_strRefFile, "Mapped Models (Source-ICARUS)", Model, sbEqTags, "");
                 List<string> strEqTags = sbEqTags.ToString().Split('\n').ToList<string>();
-                // When the saved map already stores this configuration, its tag list is reused.
+                // When the reference file already stores this configuration, its tag list is reused.
                 // tdict maps each tag text after column 14 to its equipment type.
                 if (string.Compare(strNewConfig, strEqTags[0].Trim(), true) == 0)
                 {
