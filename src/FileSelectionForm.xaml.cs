@@ -66,16 +66,5 @@ namespace WPFMapForms
             DialogResult = true;
             Close();
         }
-
-        /// <summary>
-        /// Do not select anything and close.
-        /// </summary>
-        /// <param name="sender">The object the event is coming from.</param>
-        /// <param name="e">The RoutedEventArgs.</param>
-        private void btnCancel_Click(object sender, RoutedEventArgs e)
-        {
-            DialogResult = false;
-            Close();
-        }
     }
 }
