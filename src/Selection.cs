@@ -37,9 +37,6 @@ namespace WPFMapForms
         public void Clean()
         {
             models.Clear();
-            // After this call, Add throws and the getter returns null until a new collection is
-            // assigned through the setter.
-            models = null;
         }
         /// <summary>
         /// Returns the collection.

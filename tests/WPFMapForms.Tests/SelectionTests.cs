@@ -21,7 +21,7 @@ namespace WPFMapForms.Tests
         }
 
         [Fact]
-        public void CleanEmptiesTheCollectionAndLeavesNone()
+        public void CleanEmptiesTheCollectionAndModelsCanBeAddedAgain()
         {
             Equipment equipment = new Equipment();
             equipment.Add("System Sizing", true);
@@ -31,7 +31,9 @@ namespace WPFMapForms.Tests
             equipment.Clean();
 
             Assert.Empty(models);
-            Assert.Null(equipment.CustomModelCollection);
+            equipment.Add("Custom.xls", true);
+            Assert.Same(models, equipment.CustomModelCollection);
+            Assert.Equal("Custom.xls", Assert.Single(models).ModelName);
         }
     }
 }
