@@ -38,6 +38,9 @@ namespace WPFMapForms
             { // registry entry not found
                 // get the languate name based on OS language
                 string osLang = Thread.CurrentThread.CurrentUICulture.ThreeLetterWindowsLanguageName;
+                // Windows names Spanish by region (ESN, ESM and so on); its code here is SPA.
+                if (Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "es")
+                    osLang = "SPA";
 
                 // Only codes in SupportedLanguages map to a culture below; any other OS code would
                 // fall through to English anyway.
