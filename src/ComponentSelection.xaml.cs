@@ -130,9 +130,9 @@ namespace WPFMapForms
         {
             LoadList();
             InitComponentsDisplay();
-            // Preselects the first entry so that OK works without the user clicking the list
-            // first.
-            lbType.SelectedIndex = 0;
+            // Preselects the given type, or else the first entry, so that OK works without the
+            // user clicking the list first.
+            lbType.SelectedIndex = FindCategoryTypeName(EType);
         }
 
         /// <summary>
@@ -231,9 +231,10 @@ namespace WPFMapForms
                     }
                     else
                     {
-                        // When EType is set, sb stays empty, so BindListToControl marks a leaf and
-                        // the list keeps its contents.
-                        if (EType.Length == 0)
+                        // When EType is set and the list is filled, sb stays empty, so
+                        // BindListToControl marks a leaf and the list keeps its contents. A type
+                        // given to the constructor shows the category's list.
+                        if (EType.Length == 0 || selectionList.Count == 0)
                         {
                             ReadMenu.get_menu(Category, 3, sb);
                             m_nLevel = Levels.CATEGORY;
