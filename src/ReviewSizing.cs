@@ -120,8 +120,8 @@ namespace WPFMapForms
                 Equipment equipment = new Equipment();
                 // When the display line starts with the id in a 14-char field, it is rebuilt as
                 // name(id). For example, "E-101" padded to 14 chars and then "Pump A" becomes
-                // "Pump A(E-101)".
-                if (string.Compare(Eqps[i], 0, EqpIds[i], 0, 14, true) == 0)
+                // "Pump A(E-101)". A shorter line is kept as it is.
+                if (strEqp.Length >= 14 && string.Compare(Eqps[i], 0, EqpIds[i], 0, 14, true) == 0)
                 {
                     sb.Append(strEqp.Substring(14).Trim());
                     sb.Append('(');
