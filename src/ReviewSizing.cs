@@ -351,21 +351,17 @@ namespace WPFMapForms
             e.CustomModelCollection = this.SizingCollection;
         }
         /// <summary>
-        /// Handles both Checked and Unchecked. Clicking a checkbox need not select its row, so with
-        /// no selection the row is found from the checkbox's DataContext.
+        /// Handles both Checked and Unchecked. Clicking a checkbox need not select its row, so the
+        /// row is found from the checkbox's DataContext.
         /// </summary>
         private void chkExcel_Checked(object sender, RoutedEventArgs e)
         {
-            int index = lstSizing.SelectedIndex;
             CheckBox checkbox = (CheckBox)sender;
+            object item = checkbox.DataContext;
+            int index = lstSizing.Items.IndexOf(item);
             if (index == -1)
             {
-                object item = checkbox.DataContext;
-                index = lstSizing.Items.IndexOf(item);
-                if (index == -1)
-                {
-                    return;
-                }
+                return;
             }
             var item1 = m_SizingList.ElementAt(index);
             item1.IsChecked = checkbox.IsChecked.Value;
