@@ -164,9 +164,11 @@ namespace WPFMapForms
                             string[] map;
                             while ((line = sr.ReadLine()) != null)
                             {
-                                // Each line is "id=display name". A line without a value after "="
-                                // throws on map[1], and the exception escapes to LoadUnitOps.
+                                // Each line is "id=display name". A blank line or one without both
+                                // parts is skipped.
                                 map = line.Split(new string[] { "=" }, StringSplitOptions.RemoveEmptyEntries);
+                                if (map.Length < 2)
+                                    continue;
                                 m_unitops[map[0]] = map[1];
                             }
                             sr.Close();
