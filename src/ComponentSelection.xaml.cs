@@ -535,9 +535,8 @@ namespace WPFMapForms
                     break;
             }
 
-            // Only an exactly empty text is refused; a name of only spaces passes and is trimmed
-            // to an empty EName.
-            if (string.Compare(txtName.Text, "") == 0)
+            // An empty name, or one of only spaces, is refused.
+            if (string.Compare(txtName.Text.Trim(), "") == 0)
             {
                 string strResource = Properties.Resources.MSG_SPECIFY_NAME;
                 if (string.IsNullOrEmpty(strResource))
