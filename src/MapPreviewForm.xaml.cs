@@ -432,9 +432,9 @@ namespace WPFMapForms
         private void cbConfig_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ComboBox c = (ComboBox)sender;
-            // Clearing the items in LoadMappings raises this event. With no items there is nothing
-            // to apply.
-            if (c.Items.Count < 1) return;
+            // Clearing the items in LoadMappings raises this event. With no items or no selection
+            // there is nothing to apply.
+            if (c.Items.Count < 1 || c.SelectedItem == null) return;
 
             string strNewConfig = c.SelectedItem.ToString();
             UOItem item = (UOItem)lbUnitOp.SelectedItem;
@@ -555,6 +555,8 @@ namespace WPFMapForms
             }
             catch (Exception)
             {
+                // The combobox goes back to the configuration the grid still shows.
+                c.SelectedItem = data.Configuration;
             }
             sbDefault = null;
             sbEqTags = null;
