@@ -774,6 +774,7 @@ namespace WPFMapForms
                     m.Config = cbConfig.Text;
                     m.UnitOp = item.Id;
                     m.ObjectName = sbTag.ToString();
+                    m.Suffix = suffix;
                     m.CanMap = true;
                     o.Add(m);
                 }
