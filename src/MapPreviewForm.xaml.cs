@@ -256,6 +256,7 @@ namespace WPFMapForms
             //Parse item name - model
             string s = (string)item;
             int i = s.LastIndexOf("(");
+            if (i == -1) return;
             int j = s.LastIndexOf(")") - (i + 1);
             string EquipmentName = s.Substring(0, i).Trim();
             string Model = s.Substring(i + 1, j).Trim();
@@ -575,7 +576,8 @@ namespace WPFMapForms
             string s = string.Empty;
             if (item != null)
             {
-                // When nothing is selected, an empty string is passed on.
+                // When nothing is selected, for example after a Ctrl+click on the selected unit
+                // operation, an empty string is passed on and the grid stays as it is.
                 s = item.Id + "(" + item.Model + ")";
             }
             LoadMappings(s);
