@@ -512,7 +512,7 @@ namespace WPFMapForms
                 if (!isLeaf) return;
             }
 
-            // Cast without a check: this needs a selected item, which SelectedIndex = 0 normally
+            // Cast without a check: this needs a selected item, which the preselection normally
             // provides.
             s = ((CategoryNameType)lbType.SelectedItem).CategoryName;
             // Stores the leaf name in the field one level below m_nLevel, the same slot a
