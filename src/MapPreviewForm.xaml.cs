@@ -27,7 +27,7 @@ namespace WPFMapForms
         bool m_bPreview;
         List<string> m_ConfigList;
         Dictionary<string, string> m_ImgDictionary;
-        ObservableCollection<MapData> o;
+        ObservableCollection<MapData> m_MapCollection;
         Dictionary<string, CData> m_Mappings;
         Dictionary<string, string> m_unitops;
         List<UOItem> m_lstsource;
@@ -47,7 +47,7 @@ namespace WPFMapForms
             m_strRefFile = strRefFile;
             m_strProcFile = strProcFile;
             m_bPreview = bPreview;
-            o = new ObservableCollection<MapData>();
+            m_MapCollection = new ObservableCollection<MapData>();
             m_Mappings = new Dictionary<string, CData>();
             m_unitops = new Dictionary<string, string>();
             m_lstsource = new List<UOItem>();
@@ -94,7 +94,7 @@ namespace WPFMapForms
         /// </summary>
         public ObservableCollection<MapData> MapCollection
         {
-                  get { return o; }
+                  get { return m_MapCollection; }
         }
 
         /// <summary>
@@ -323,10 +323,10 @@ namespace WPFMapForms
         {
             // The grid is bound to MapCollection, so the existing collection is cleared instead of
             // replaced while it is in use.
-            if (o != null)
-                o.Clear();
+            if (m_MapCollection != null)
+                m_MapCollection.Clear();
             else
-                o = new ObservableCollection<MapData>();
+                m_MapCollection = new ObservableCollection<MapData>();
 
             int iDispCount = sDisp.Count();
             int matchIndex = -1;
@@ -364,7 +364,7 @@ namespace WPFMapForms
                 // DoMap back.
                 if(!m_Mappings[strUnitOp].DoMap)
                     md.CanMap = false;
-                o.Add(md);
+                m_MapCollection.Add(md);
             }
         }
 
@@ -459,7 +459,7 @@ namespace WPFMapForms
             StringBuilder sbEqTags = new StringBuilder(65536);
             StringBuilder sbDefault = new StringBuilder(1024);
             StringBuilder sbDefaultTags = new StringBuilder(65536);
-            StringBuilder sbX = new StringBuilder(512);
+            StringBuilder sbType = new StringBuilder(512);
             Dictionary<string, string> tdict = new Dictionary<string, string>();
             try
             {
@@ -489,16 +489,16 @@ namespace WPFMapForms
                     string[] strDefaultTags = sbDefaultTags.ToString().Split('\n');
                     for (int j = 0; j < strDefaultTags.Count(); j++)
                     {
-                        sbX = new StringBuilder(512);
-                        DllFuncs._ic_ld_10(m_strConfigFile, sbDefault.ToString(), strDefaultTags[j], sbX,"");
+                        sbType = new StringBuilder(512);
+                        DllFuncs._ic_ld_10(m_strConfigFile, sbDefault.ToString(), strDefaultTags[j], sbType,"");
                         // Dictionary.Add throws on a repeated name, and the catch then leaves the
                         // configuration unchanged.
-                        tdict.Add(strDefaultTags[j],sbX.ToString()); 
+                        tdict.Add(strDefaultTags[j],sbType.ToString()); 
                         
                     }
                 }
                 string strEquipmentTag = string.Empty;
-                string strEquipmentTag1 = string.Empty;
+                string strDisplayTag = string.Empty;
                 string[] newEqTags = new string[strEqTags.Count()];
                 string[] newEqDisp = new string[strEqTags.Count()];
 
@@ -517,7 +517,7 @@ namespace WPFMapForms
 
                     //else create a new Tag
                     strEquipmentTag = tdict[strEqTags[j]];
-                    strEquipmentTag1 = tdict[strEqTags[j]];
+                    strDisplayTag = tdict[strEqTags[j]];
                     strEquipmentTag = strEquipmentTag.PadRight(14);
                     // The stored tag uses the unit operation id, while the display name uses the
                     // name shown in the list. Both get a "-name" suffix after the 14-character
@@ -526,11 +526,11 @@ namespace WPFMapForms
                     strEquipmentTag += "-";
                     strEquipmentTag += strEqTags[j];
                     newEqTags[j] = strEquipmentTag;
-                    strEquipmentTag1 = strEquipmentTag1.PadRight(14);
-                    strEquipmentTag1 += EquipmentName;
-                    strEquipmentTag1 += "-";
-                    strEquipmentTag1 += strEqTags[j];
-                    newEqDisp[j] = strEquipmentTag1.Substring(14);
+                    strDisplayTag = strDisplayTag.PadRight(14);
+                    strDisplayTag += EquipmentName;
+                    strDisplayTag += "-";
+                    strDisplayTag += strEqTags[j];
+                    newEqDisp[j] = strDisplayTag.Substring(14);
                 }
                 //Clear the data 
                 m_Mappings[uo].ClearItems();
@@ -588,10 +588,10 @@ namespace WPFMapForms
         /// </summary>
         private void LoadPrevCollection()
         {
-            if (o == null || o.Count < 1)
+            if (m_MapCollection == null || m_MapCollection.Count < 1)
                 return;
 
-            MapData md = o[0];
+            MapData md = m_MapCollection[0];
             CData data = null;
             string uo = md.UnitOp;
             if (m_Mappings.Keys.Contains(uo))
@@ -604,9 +604,9 @@ namespace WPFMapForms
 
             //Clear the already added data
             m_Mappings[uo].ClearItems();
-            for (int i = 0; i < o.Count; i++)
+            for (int i = 0; i < m_MapCollection.Count; i++)
             {
-                md = o[i];
+                md = m_MapCollection[i];
                 if (md == null)
                     continue;
 
@@ -641,9 +641,9 @@ namespace WPFMapForms
                 int selIndex = lstMapping.Items.IndexOf(obj);
                 if (selIndex == -1) return;
                 MapData md = null;
-                if (selIndex < o.Count)
+                if (selIndex < m_MapCollection.Count)
                 {
-                    md = o[selIndex];
+                    md = m_MapCollection[selIndex];
                     strOldTag = md.ETag;
                 }
                 StringBuilder sbEquipmentType = new StringBuilder(65536);
@@ -654,11 +654,11 @@ namespace WPFMapForms
                 if (cs.DialogResult.HasValue && cs.DialogResult.Value == true)
                 {
                     ReadMenu.do_get_code("", cs.SuperClass, cs.Class, cs.Category, cs.EType, 0, sbEquipmentType);
-                    string strIuoomVlvbox = sbEquipmentType.ToString();
+                    string strType = sbEquipmentType.ToString();
                     // Codes "LIB" and "Y" are rejected as mapping targets, and the row is left
                     // unchanged.
-                    if (string.Compare(strIuoomVlvbox, "LIB", true) == 0 ||
-                        string.Compare(strIuoomVlvbox, "Y", true) == 0)
+                    if (string.Compare(strType, "LIB", true) == 0 ||
+                        string.Compare(strType, "Y", true) == 0)
                     {
                         string mm = Properties.Resources.MSG_INVALID_MAPPING;
                         if (string.IsNullOrEmpty(mm)) mm = "Cannot map to this equipment type. Please select another mapping.";
@@ -667,7 +667,7 @@ namespace WPFMapForms
                         MessageBox.Show(mm, wm, MessageBoxButton.OK);
                         return;
                     }
-                    if (selIndex < o.Count)
+                    if (selIndex < m_MapCollection.Count)
                     {
                         md.EType = sbEquipmentType.ToString();
                         md.EDescr = GetDescription(sbEquipmentType.ToString());
@@ -701,10 +701,10 @@ namespace WPFMapForms
             // The default button of the prompt is OK, so only an explicit OK deletes the row.
             if (MessageBox.Show(msg, wrn, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
             {
-                MapData md = o[iIndex];
+                MapData md = m_MapCollection[iIndex];
                 CData data = m_Mappings[md.UnitOp];
                 data.RemoveKey(md.ObjectName);
-                o.RemoveAt(iIndex);
+                m_MapCollection.RemoveAt(iIndex);
                 // Deleting the last piece marks the unit operation as unmapped and clears its
                 // configuration, so OK writes "_DO_NOT_MAP" for it.
                 if (data.NKeys() == 0)
@@ -732,7 +732,7 @@ namespace WPFMapForms
 
                 // The suffix prompt is only offered when rows already exist. The first piece of a
                 // unit operation is added without a suffix.
-                if (o.Count > 0)
+                if (m_MapCollection.Count > 0)
                     bRetVal = DisplaySelectionForm(ref suffix);
                 if (!bRetVal) return;
 
@@ -778,7 +778,7 @@ namespace WPFMapForms
                     m.ObjectName = sbTag.ToString();
                     m.Suffix = suffix;
                     m.CanMap = true;
-                    o.Add(m);
+                    m_MapCollection.Add(m);
                 }
             }
             catch (Exception)
@@ -879,8 +879,8 @@ namespace WPFMapForms
         /// </summary>
         private void CleanUp()
         {
-            o.Clear();
-            o = null;
+            m_MapCollection.Clear();
+            m_MapCollection = null;
             m_Mappings.Clear();
             m_Mappings = null;
             m_lstsource.Clear();
@@ -919,8 +919,8 @@ namespace WPFMapForms
         {
             WindowInteropHelper helper = new WindowInteropHelper(this);
             IntPtr h = helper.Handle;
-            // This is only called when the grid has rows, so o[0] exists.
-            MapData md = o[0];
+            // This is only called when the grid has rows, so m_MapCollection[0] exists.
+            MapData md = m_MapCollection[0];
             bool bRet = true;
             string msg = string.Empty;
             if (md != null &&
@@ -936,7 +936,7 @@ namespace WPFMapForms
                 foreach (string s in strTags)
                 {
                     bValid = true;
-                    foreach (MapData m in o)
+                    foreach (MapData m in m_MapCollection)
                     {
                         if (string.Compare(s, m.Suffix, true) == 0)
                         {
