@@ -922,7 +922,6 @@ namespace WPFMapForms
             // This is only called when the grid has rows, so m_MapCollection[0] exists.
             MapData md = m_MapCollection[0];
             bool bRet = true;
-            string msg = string.Empty;
             if (md != null &&
                 string.Compare(md.Config, "") != 0)
             {
@@ -960,14 +959,12 @@ namespace WPFMapForms
                     if (sf.DialogResult.HasValue && sf.DialogResult.Value == true)
                     {
                         strSuffix = sf.Selection;
-                        msg = md.UnitOp + '-' + strSuffix;
                     }
                     else
                         bRet = false;
                 }
             }
-            if (!bRet) return false;
-            return true;
+            return bRet;
         }
 
         private void imgConfig_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
@@ -978,7 +975,7 @@ namespace WPFMapForms
                 BitmapImage bi = (BitmapImage)img.Source;
                 if (bi != null)
                 {
-                    string strUriSource = ((BitmapImage)img.Source).UriSource.ToString();
+                    string strUriSource = bi.UriSource.ToString();
                     // The file name shown in the viewer is the part of the pack URI after the last
                     // '/'.
                     int k = strUriSource.LastIndexOf('/');
