@@ -103,12 +103,12 @@ namespace WPFMapForms
         private void LoadUnitOps()
         {
             // The native reader fills a caller-sized buffer, so the section listing is limited to
-            // 65536 characters.
-            StringBuilder sbUnitOps = new StringBuilder(65536);
+            // NUM_SLOTS_SIZE characters.
+            StringBuilder sbUnitOps = new StringBuilder(CConstants.NUM_SLOTS_SIZE);
             try
             {
                 //Get the unitops
-                DllFuncs._ic_ld_6(m_strMapFile, "Simulation Models", sbUnitOps, 65536);
+                DllFuncs._ic_ld_6(m_strMapFile, "Simulation Models", sbUnitOps, CConstants.NUM_SLOTS_SIZE);
                 // Entries come back newline separated. The same strings become the keys of
                 // m_Mappings and m_unitops.
                 string[] str = sbUnitOps.ToString().Split('\n');
@@ -205,8 +205,8 @@ namespace WPFMapForms
             m_Mappings[EquipmentName].Model = Model;
             try
             {
-                StringBuilder sbTags = new StringBuilder(65536);
-                StringBuilder sbDispNames = new StringBuilder(65536);
+                StringBuilder sbTags = new StringBuilder(CConstants.NUM_SLOTS_SIZE);
+                StringBuilder sbDispNames = new StringBuilder(CConstants.NUM_SLOTS_SIZE);
                 DllFuncs._ic_ld_10(m_strMapFile, "Mapped Models (Source-ICARUS)", EquipmentName, sbTags, "");
                 DllFuncs._ic_ld_10(m_strMapFile, "Mapped Display Names", EquipmentName, sbDispNames, "");
                 string[] strEquipmentTag = sbTags.ToString().Split('\n');
@@ -261,7 +261,7 @@ namespace WPFMapForms
             string EquipmentName = s.Substring(0, i).Trim();
             string Model = s.Substring(i + 1, j).Trim();
             m_Mappings[EquipmentName].Model = Model;
-            StringBuilder sbConfigs = new StringBuilder(65536);
+            StringBuilder sbConfigs = new StringBuilder(CConstants.NUM_SLOTS_SIZE);
             //Populate the combobox and the image
             cbConfig.Items.Clear();
             // The configuration list and image are reset first, so a unit operation without a
@@ -391,8 +391,8 @@ namespace WPFMapForms
             m_ConfigList = new List<string>();
             try
             {
-                StringBuilder sb = new StringBuilder(65536);
-                DllFuncs._ic_ld_6(m_strConfigFile, "Configurations", sb, 65536);
+                StringBuilder sb = new StringBuilder(CConstants.NUM_SLOTS_SIZE);
+                DllFuncs._ic_ld_6(m_strConfigFile, "Configurations", sb, CConstants.NUM_SLOTS_SIZE);
                 string[] str = sb.ToString().Split('\n');
                 for (int i = 0; i < str.Count(); i++)
                 {
@@ -414,7 +414,7 @@ namespace WPFMapForms
         {
             try
             {
-                StringBuilder sb = new StringBuilder(65536);
+                StringBuilder sb = new StringBuilder(CConstants.NUM_SLOTS_SIZE);
                 DllFuncs._ic_ld_10(m_strMenuFile, "Process equipment", s, sb, "");
                 // The description is taken from the fourth line of the menu entry. A shorter entry
                 // or a failed read gives an empty string.
@@ -456,9 +456,9 @@ namespace WPFMapForms
             // current mappings unchanged.
             if (string.Compare(strNewConfig, strCurrConfig, true) == 0)
                 return;
-            StringBuilder sbEqTags = new StringBuilder(65536);
+            StringBuilder sbEqTags = new StringBuilder(CConstants.NUM_SLOTS_SIZE);
             StringBuilder sbDefault = new StringBuilder(1024);
-            StringBuilder sbDefaultTags = new StringBuilder(65536);
+            StringBuilder sbDefaultTags = new StringBuilder(CConstants.NUM_SLOTS_SIZE);
             StringBuilder sbType = new StringBuilder(512);
             Dictionary<string, string> tdict = new Dictionary<string, string>();
             try
@@ -484,7 +484,7 @@ namespace WPFMapForms
                     // and the model's default-mapping section gives the type for each name.
                     DllFuncs._ic_ld_10(m_strConfigFile, strNewConfig, "Equipment Display Name", sbEqTags, "");
                     DllFuncs._ic_ld_10(m_strConfigFile, "Configurations Default Mapping", Model, sbDefault, "");
-                    DllFuncs._ic_ld_6(m_strConfigFile, sbDefault.ToString(), sbDefaultTags, 65536);
+                    DllFuncs._ic_ld_6(m_strConfigFile, sbDefault.ToString(), sbDefaultTags, CConstants.NUM_SLOTS_SIZE);
                     strEqTags = sbEqTags.ToString().Split('\n').ToList<string>();
                     string[] strDefaultTags = sbDefaultTags.ToString().Split('\n');
                     for (int j = 0; j < strDefaultTags.Count(); j++)
@@ -646,7 +646,7 @@ namespace WPFMapForms
                     md = m_MapCollection[selIndex];
                     strOldTag = md.ETag;
                 }
-                StringBuilder sbEquipmentType = new StringBuilder(65536);
+                StringBuilder sbEquipmentType = new StringBuilder(CConstants.NUM_SLOTS_SIZE);
                 // The selector opens with the row's current tag. md is only set when the row index
                 // is inside the collection.
                 ComponentSelection cs = new ComponentSelection(h, md.ETag, "Process equipment", "", "", "");
@@ -736,11 +736,11 @@ namespace WPFMapForms
                     bRetVal = DisplaySelectionForm(ref suffix);
                 if (!bRetVal) return;
 
-                StringBuilder sb1 = new StringBuilder(65536);
+                StringBuilder sb1 = new StringBuilder(CConstants.NUM_SLOTS_SIZE);
                 string strType = string.Empty;
                 string strTag = string.Empty;
                 string strDesc = string.Empty;
-                StringBuilder sbTag = new StringBuilder(65536);
+                StringBuilder sbTag = new StringBuilder(CConstants.NUM_SLOTS_SIZE);
                 ComponentSelection cs = new ComponentSelection(h, "", "", "", "", "");
                 cs.ShowDialog();
                 if (cs.DialogResult.HasValue && cs.DialogResult.Value == true)
@@ -802,8 +802,8 @@ namespace WPFMapForms
                 if (DllFuncs._ic_ld_27(m_strMapFile, "Mapped Display Names") == 0)
                     DllFuncs._ic_ld_20(m_strMapFile, "Mapped Display Names", "");
 
-                StringBuilder sbm = new StringBuilder(6144);
-                StringBuilder sbd = new StringBuilder(6144);
+                StringBuilder sbm = new StringBuilder(CConstants.BUF_SIZE);
+                StringBuilder sbd = new StringBuilder(CConstants.BUF_SIZE);
                 
                 foreach (string s in m_Mappings.Keys)
                 {
@@ -927,10 +927,10 @@ namespace WPFMapForms
             {
                 //If a configuration(tower) type is selected, then all suffixes are taken(as there needs to be 
                 //24 or 25 pieces mapped)the suffix window is displayed only for all others.
-                StringBuilder sbConfigTags = new StringBuilder(65536);
+                StringBuilder sbConfigTags = new StringBuilder(CConstants.NUM_SLOTS_SIZE);
                 DllFuncs._ic_ld_10(m_strConfigFile, md.Config, "Equipment Display Name", sbConfigTags, "");
                 string[] strTags = sbConfigTags.ToString().Split('\n');
-                StringBuilder sbUnassignedSuffixes = new StringBuilder(65536);
+                StringBuilder sbUnassignedSuffixes = new StringBuilder(CConstants.NUM_SLOTS_SIZE);
                 bool bValid = true;
                 foreach (string s in strTags)
                 {

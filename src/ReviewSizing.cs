@@ -95,12 +95,12 @@ namespace WPFMapForms
         }
         private void LoadData()
         {
-            StringBuilder sbJustDir = new StringBuilder(6 * 1024);
-            StringBuilder sbJustDisp = new StringBuilder(6 * 1024);
+            StringBuilder sbJustDir = new StringBuilder(CConstants.BUF_SIZE);
+            StringBuilder sbJustDisp = new StringBuilder(CConstants.BUF_SIZE);
             // Buffers start at 6K chars; if the host reports more, both are enlarged to the
             // reported size plus 10 and the call is repeated.
-            int charsNeeded = ReadMenu.GetEquipmentList(m_ObjPtr, 6 * 1024, sbJustDir, sbJustDisp);
-            if (charsNeeded > (6 * 1024))
+            int charsNeeded = ReadMenu.GetEquipmentList(m_ObjPtr, CConstants.BUF_SIZE, sbJustDir, sbJustDisp);
+            if (charsNeeded > CConstants.BUF_SIZE)
             {
                 sbJustDir.Capacity = charsNeeded + 10; // Increase buffer size
                 sbJustDisp.Capacity = charsNeeded + 10;
