@@ -95,22 +95,22 @@ namespace WPFMapForms
         }
         private void LoadData()
         {
-            StringBuilder sbJustDir = new StringBuilder(CConstants.BUF_SIZE);
-            StringBuilder sbJustDisp = new StringBuilder(CConstants.BUF_SIZE);
+            StringBuilder sbEqps = new StringBuilder(CConstants.BUF_SIZE);
+            StringBuilder sbEqpIds = new StringBuilder(CConstants.BUF_SIZE);
             // Buffers start at 6K chars; if the host reports more, both are enlarged to the
             // reported size plus 10 and the call is repeated.
-            int charsNeeded = ReadMenu.GetEquipmentList(m_ObjPtr, CConstants.BUF_SIZE, sbJustDir, sbJustDisp);
+            int charsNeeded = ReadMenu.GetEquipmentList(m_ObjPtr, CConstants.BUF_SIZE, sbEqps, sbEqpIds);
             if (charsNeeded > CConstants.BUF_SIZE)
             {
-                sbJustDir.Capacity = charsNeeded + 10; // Increase buffer size
-                sbJustDisp.Capacity = charsNeeded + 10;
-                charsNeeded = ReadMenu.GetEquipmentList(m_ObjPtr, sbJustDisp.Capacity, sbJustDir, sbJustDisp);
+                sbEqps.Capacity = charsNeeded + 10; // Increase buffer size
+                sbEqpIds.Capacity = charsNeeded + 10;
+                charsNeeded = ReadMenu.GetEquipmentList(m_ObjPtr, sbEqpIds.Capacity, sbEqps, sbEqpIds);
             }
-            if (sbJustDir.Length == 0 || sbJustDisp.Length == 0)
+            if (sbEqps.Length == 0 || sbEqpIds.Length == 0)
                 return;
             // Eqps and EqpIds are parallel: line i of each describes the same equipment.
-            string[] Eqps = sbJustDir.ToString().Split('\n');
-            string[] EqpIds = sbJustDisp.ToString().Split('\n');
+            string[] Eqps = sbEqps.ToString().Split('\n');
+            string[] EqpIds = sbEqpIds.ToString().Split('\n');
 
             StringBuilder sb = new StringBuilder();
           
@@ -180,8 +180,8 @@ namespace WPFMapForms
                 m_List.Add(equipment);
                 sbActiveConfig = null;
             }
-            sbJustDir = null;
-            sbJustDisp = null;
+            sbEqps = null;
+            sbEqpIds = null;
         }
 
         private void btnOk_Click(object sender, RoutedEventArgs e)
@@ -271,8 +271,8 @@ namespace WPFMapForms
             WindowInteropHelper wih = new WindowInteropHelper(this);
             // The file picker is owned by this dialog and opens in the folder read from the
             // install directory setting.
-            IntPtr m_wndHandle = wih.Handle;
-            FileSelectionForm fsform = new FileSelectionForm(m_wndHandle, sbPath.ToString());
+            IntPtr hWnd = wih.Handle;
+            FileSelectionForm fsform = new FileSelectionForm(hWnd, sbPath.ToString());
             if (fsform.Open())
             {
                 // Add this file name to the sizing method list for the selected equipment
@@ -280,7 +280,7 @@ namespace WPFMapForms
             }
             fsform = null;
         }
-        private void AddCustomModel(string p)
+        private void AddCustomModel(string strFile)
         {
             int index = lbEquipment.SelectedIndex;
             if (index == -1)
@@ -288,7 +288,7 @@ namespace WPFMapForms
             Equipment equipment = m_List.ElementAt(index);
 
             CustomModel cm = new CustomModel();
-            cm.ModelName = p;
+            cm.ModelName = strFile;
             // New entries start unchecked but can be ticked, and they are appended after the
             // existing rows.
             cm.IsChecked = false;
@@ -299,9 +299,9 @@ namespace WPFMapForms
         private void btnDelete_Click(object sender, RoutedEventArgs args)
         {
             int index = lbEquipment.SelectedIndex;
-            int index1 = lstSizing.SelectedIndex;
+            int rowIndex = lstSizing.SelectedIndex;
             // Row 0 can never be deleted; lstSizing_SelectionChanged also disables Delete for it.
-            if (index == -1 || index1 < 1)
+            if (index == -1 || rowIndex < 1)
                 return;
 
             string message = Properties.Resources.MSG_DELETE_SIZING_METHOD;
@@ -316,7 +316,7 @@ namespace WPFMapForms
                 MessageBoxImage.Question) == MessageBoxResult.OK)
             {
                 Equipment e = m_List.ElementAt(index);
-                e.CustomModelCollection.RemoveAt(index1);
+                e.CustomModelCollection.RemoveAt(rowIndex);
             }
         }
         protected void OnPropertyChanged(string name)
@@ -363,8 +363,8 @@ namespace WPFMapForms
             {
                 return;
             }
-            var item1 = m_SizingList.ElementAt(index);
-            item1.IsChecked = checkbox.IsChecked.Value;
+            var model = m_SizingList.ElementAt(index);
+            model.IsChecked = checkbox.IsChecked.Value;
         }
         private void btnMovedown_Click(object sender, RoutedEventArgs e)
         {
