@@ -251,13 +251,13 @@ namespace WPFMapForms
         /// <param name="sb">populate sb</param>
         private void BindListToControl(StringBuilder sb)
         {
-            bool b = false;
+            bool bSplitType = false;
 
             if (m_nLevel == Levels.SUP_CLASS)
             {
                 // Only class lists (the list shown at SUP_CLASS) split "name(type)" entries into
                 // two columns.
-                b = true;
+                bSplitType = true;
             }
 
             string[] StrArray = sb.ToString().Split(new char[] { '\n' });
@@ -278,7 +278,7 @@ namespace WPFMapForms
                         continue;
                     CategoryNameType c = new CategoryNameType();
                     i = s.IndexOf('(');
-                    if (b)
+                    if (bSplitType)
                     {
                         if (i != -1)
                         {
@@ -393,7 +393,7 @@ namespace WPFMapForms
             int n = VisualTreeHelper.GetChildrenCount(btn.Parent);
 
             int i = 0;
-            Levels x = Levels.NONE;
+            Levels clickedLevel = Levels.NONE;
             string s = string.Empty;
 
             for (int j = 0; j < n; j++)
@@ -410,22 +410,22 @@ namespace WPFMapForms
                         // changes this mapping.
                         if (i == 2)
                         {
-                            x = Levels.SUP_CLASS;
+                            clickedLevel = Levels.SUP_CLASS;
                             s = txtSuperClass.Text;
                         }
                         else if (i == 3)
                         {
-                            x = Levels.CLASS;
+                            clickedLevel = Levels.CLASS;
                             s = txtClass.Text;
                         }
                         else if (i == 4)
                         {
-                            x = Levels.CATEGORY;
+                            clickedLevel = Levels.CATEGORY;
                             s = txtCategory.Text;
                         }
                         else
                         {
-                            x = Levels.NONE;
+                            clickedLevel = Levels.NONE;
                         }
                         break;
                     }
@@ -433,19 +433,19 @@ namespace WPFMapForms
             }
 
             // Clicking the level already shown does nothing.
-            if (m_nLevel == x)
+            if (m_nLevel == clickedLevel)
                 return;
 
             // The child value is read before SetLevelType clears it, so the item the user came
             // from can be reselected in the reloaded list.
-            string t = GetLevelType((Levels)((int)x + 1));
-            SetLevelType(x, s);
+            string strChild = GetLevelType(clickedLevel + 1);
+            SetLevelType(clickedLevel, s);
             LoadList();
 
             // Set after LoadList, because LoadList assigns its own level.
-            m_nLevel = x;
+            m_nLevel = clickedLevel;
             InitComponentsDisplay();
-            this.lbType.SelectedIndex = FindCategoryTypeName(t);
+            this.lbType.SelectedIndex = FindCategoryTypeName(strChild);
         }
 
         /// <summary>
@@ -455,13 +455,12 @@ namespace WPFMapForms
         /// <param name="e">mouse event args</param>
         private void lbType_DoubleClick(object sender, MouseButtonEventArgs e)
         {
-            // Named oldLevel, but this is the level one deeper than the current one, which the
-            // double-clicked item fills.
-            Levels oldLevel = (Levels)((int)m_nLevel + 1);
+            // The level one deeper than the current one, which the double-clicked item fills.
+            Levels nextLevel = m_nLevel + 1;
             Levels currLevel = m_nLevel;
 
             string s = string.Empty;
-            string s1 = string.Empty;
+            string strCurrent = string.Empty;
             if (!(lbType.SelectedItem is CategoryNameType))
                 return;
 
@@ -476,14 +475,14 @@ namespace WPFMapForms
 
             // The current value is saved so it can be restored if the chosen item turns out to be
             // a leaf.
-            s1 = GetLevelType(m_nLevel);
+            strCurrent = GetLevelType(m_nLevel);
 
-            SetLevelType(oldLevel, s);
+            SetLevelType(nextLevel, s);
             LoadList();
 
             if (!isLeaf)
             {
-                m_nLevel = oldLevel;
+                m_nLevel = nextLevel;
                 InitComponentsDisplay();
                 this.lbType.SelectedIndex = 0;
             }
@@ -491,7 +490,7 @@ namespace WPFMapForms
             {
                 // On a leaf the list and level stay as they were. The deeper field was filled by
                 // SetLevelType above, so only the current level is restored.
-                SetLevelType(currLevel, s1);
+                SetLevelType(currLevel, strCurrent);
                 m_nLevel = currLevel;
             }
         }
