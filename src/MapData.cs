@@ -28,11 +28,11 @@ namespace WPFMapForms
         /// Parameter order is type, tag, then description, which differs from the property order.
         /// New items start mappable.
         /// </summary>
-        public MapData(string s1, string s2, string s3)
+        public MapData(string type, string tag, string descr)
             {
-            EType = s1;
-            ETag = s2;
-            EDescr = s3;
+            EType = type;
+            ETag = tag;
+            EDescr = descr;
             CanMap = true;
 
             }
@@ -150,13 +150,13 @@ namespace WPFMapForms
             {
             // The arrays returned are snapshots; changing them leaves the container unchanged.
             string[] dtemp = new string[m_Container.Keys.Count()];
-            ((Dictionary<string, string>.KeyCollection)m_Container.Keys).CopyTo(dtemp, 0);
+            m_Container.Keys.CopyTo(dtemp, 0);
             return dtemp;
             }
          public string[] GetValues()
             {
             string[] dtemp = new string[m_Container.Values.Count()];
-            ((Dictionary<string, string>.ValueCollection)m_Container.Values).CopyTo(dtemp, 0);
+            m_Container.Values.CopyTo(dtemp, 0);
             return dtemp;
             }
         /// <summary>
