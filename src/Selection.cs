@@ -51,13 +51,13 @@ namespace WPFMapForms
         /// <summary>
         /// Add another model.
         /// </summary>
-        /// <param name="s">string.</param>
-        /// <param name="b">bool.</param>
-        public void Add(string s, bool b)
+        /// <param name="name">model name.</param>
+        /// <param name="isChecked">if its selected or not.</param>
+        public void Add(string name, bool isChecked)
         {
             CustomModel model = new CustomModel();
-            model.ModelName = s;
-            model.IsChecked = b;
+            model.ModelName = name;
+            model.IsChecked = isChecked;
             // Duplicate names are not checked; the same model can appear twice.
             models.Add(model);
         }
