@@ -32,9 +32,9 @@ namespace WPFMapForms
 
             // Reads the key's default value. GetValue returns null when the key is missing, so the
             // "as string" cast and the empty check below cover both a missing and an empty entry.
-            string aspenLanding = Registry.GetValue(aspenLangRegistryKey, null, string.Empty) as string;
+            string aspenLanguage = Registry.GetValue(aspenLangRegistryKey, null, string.Empty) as string;
 
-            if (string.IsNullOrEmpty(aspenLanding))
+            if (string.IsNullOrEmpty(aspenLanguage))
             { // registry entry not found
                 // get the languate name based on OS language
                 string osLang = Thread.CurrentThread.CurrentUICulture.ThreeLetterWindowsLanguageName;
@@ -53,13 +53,13 @@ namespace WPFMapForms
                 // if the OS language changes afterwards.
                 Registry.SetValue(aspenLangRegistryKey, null, osLang); // save the OS langauge the registry using the correct format
 
-                aspenLanding = osLang;
+                aspenLanguage = osLang;
             }
 
             string newCultureName = string.Empty;
             // Comparison is case-insensitive, so "eng" and "ENG" both map to en-US. Unknown codes
             // also end as en-US, so newCultureName is never empty after this switch.
-            switch (aspenLanding.ToUpperInvariant())
+            switch (aspenLanguage.ToUpperInvariant())
             {
                 case "ENG":
                     newCultureName = "en-US";
@@ -112,10 +112,10 @@ namespace WPFMapForms
                     {
                         // CreateSpecificCulture turns a neutral name into a specific one;
                         // "zh-HANS" is the case here that is not already specific.
-                        var tmp = CultureInfo.CreateSpecificCulture(newCultureName).Name; // might throw exception
+                        var specificName = CultureInfo.CreateSpecificCulture(newCultureName).Name; // might throw exception
                         // The second argument true means the user's overrides from Control Panel
                         // are honoured.
-                        newCulture = new CultureInfo(tmp, true); // create true control that ignores user overrides
+                        newCulture = new CultureInfo(specificName, true);
                     }
                     catch (CultureNotFoundException){ }
                     
