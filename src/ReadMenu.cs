@@ -31,14 +31,14 @@ namespace WPFMapForms
         /// the call.
         /// </summary>
         [DllImport(MapLibrary, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int GetEquipmentList(IntPtr i, int size, [MarshalAs(UnmanagedType.LPTStr)]StringBuilder sb1, [MarshalAs(UnmanagedType.LPTStr)]StringBuilder sb2);
+        public static extern int GetEquipmentList(IntPtr pSel, int size, [MarshalAs(UnmanagedType.LPTStr)]StringBuilder sb1, [MarshalAs(UnmanagedType.LPTStr)]StringBuilder sb2);
 
         /// <summary>
         /// pEquipName is marshalled with the default string settings, while sb uses LPTStr; both
         /// must match what the native export expects.
         /// </summary>
         [DllImport(MapLibrary, CallingConvention = CallingConvention.Cdecl)]
-        public static extern void GetConfigurationList(IntPtr i, String pEquipName, [MarshalAs(UnmanagedType.LPTStr)]StringBuilder sb);
+        public static extern void GetConfigurationList(IntPtr pSel, String pEquipName, [MarshalAs(UnmanagedType.LPTStr)]StringBuilder sb);
 
         [DllImport(MapLibrary, CallingConvention = CallingConvention.Cdecl)]
         public static extern void GetSizingSelectionList(IntPtr pSel, string pszEquipName, string pszConfig, [MarshalAs(UnmanagedType.LPTStr)]StringBuilder sb,
